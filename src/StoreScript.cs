@@ -19,7 +19,7 @@ public class StoreScript : MonoBehaviour {
 	private GUITexture moregamesbtn;
 	
 	//--------------------Prime 31------------------------------
-	bool onTimeclick=false;
+	bool purchasePending=false;
 	bool mgamesclicked=false;
 	void Start () {
 		storebg=GameObject.Find ("storebg").guiTexture;
@@ -70,7 +70,7 @@ public class StoreScript : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent += queryInventorySucceededEvent;
 		GoogleIABManager.queryInventoryFailedEvent += queryInventoryFailedEvent;
 		
-		onTimeclick=false;
+		purchasePending=false;
 		string[] skus = new string[]
 		{
 			"com.calvivia.archery3dpro.noads",
@@ -109,7 +109,7 @@ public class StoreScript : MonoBehaviour {
 
 	void purchaseSucceededEvent( GooglePurchase purchase )
 	{
-		onTimeclick=false;
+		purchasePending=false;
 		if(purchase.productId=="com.calvivia.archery3dpro.noads")
 		{
 			PlayerPrefs.SetString(gameEnum.NoAds,"true");
@@ -143,7 +143,7 @@ public class StoreScript : MonoBehaviour {
 	
 	void purchaseFailedEvent( string error )
 	{
-		onTimeclick=false;
+		purchasePending=false;
 		string[] skus = new string[]
 		{
 			"com.calvivia.archery3dpro.noads",
@@ -202,22 +202,22 @@ public class StoreScript : MonoBehaviour {
 			Application.LoadLevelAsync("menupage");
 		}
 		//BUY------------------
-		if(buyNoAds.GetScreenRect().Contains(position) && !onTimeclick && buyNoAds.gameObject.activeInHierarchy)
+		if(buyNoAds.GetScreenRect().Contains(position) && !purchasePending && buyNoAds.gameObject.activeInHierarchy)
 		{
 			GoogleIAB.purchaseProduct("com.calvivia.archery3dpro.noads", "payload that gets stored and returned");
-			onTimeclick=true;
+			purchasePending=true;
 		}
 		
-		if(buyAllBows.GetScreenRect().Contains(position) && !onTimeclick && buyAllBows.gameObject.activeInHierarchy)
+		if(buyAllBows.GetScreenRect().Contains(position) && !purchasePending && buyAllBows.gameObject.activeInHierarchy)
 		{
 			GoogleIAB.purchaseProduct("com.calvivia.archery3dpro.unlockallbows","payload that gets stored and returned");
-			onTimeclick=true;
+			purchasePending=true;
 		}
 		
-		if(buyAllBowsLevels.GetScreenRect().Contains(position) && !onTimeclick && buyAllBowsLevels.gameObject.activeInHierarchy)
+		if(buyAllBowsLevels.GetScreenRect().Contains(position) && !purchasePending && buyAllBowsLevels.gameObject.activeInHierarchy)
 		{
 			GoogleIAB.purchaseProduct("com.calvivia.archery3dpro.unlockallbowsandlevels","payload that gets stored and returned");
-			onTimeclick=true;
+			purchasePending=true;
 		}
 	}
 	
